@@ -60,6 +60,8 @@ namespace Evveto.SharedComponents.Applications.ServiceController
 
 		private void Lost_Peer(object sender, EventArgs e)
 		{
+			// LostPeer is raised on the messenger thread, and shutdown has to run on the UI thread.
+			Dispatcher.Invoke(new Action(() => Shutdown()));
 		}
 
 		[SuppressMessage("Microsoft.Reliability", "CA2000:Dispose objects before losing scope")]

@@ -211,6 +211,15 @@ namespace Evveto.SharedComponents.Applications.ServiceController.Services
             }
         }
 
+        /// <summary>
+        /// The module service serves no clients of its own.
+        /// </summary>
+        /// <returns>Always null.</returns>
+        public IServiceProxy CreateProxy()
+        {
+            return null;
+        }
+
         #endregion
     }
 }
