@@ -218,8 +218,15 @@ namespace Evveto.SharedComponents.Applications.ServiceController.Services
                         response.Error.Message = e.Message;
                     }
 
-                    Serializer.Serialize(_messageStream, response);
-                    _messageStream.Flush();
+                    try
+                    {
+                        Serializer.Serialize(_messageStream, response);
+                        _messageStream.Flush();
+                    }
+                    catch (System.IO.IOException)
+                    {
+                        break;
+                    }
                 } while (!_isSessionEnded);
 
                 // The session is still open here only when the loop was left through an
