@@ -42,24 +42,24 @@ namespace Evveto.SharedComponents.Applications.ServiceController
 			// content.
 			_ = Application.Current.Dispatcher.Invoke(new Action<object>((o) =>
 			{
-				if (o is Tuple<string, string> p && !string.IsNullOrWhiteSpace(p.Item1))
+				if (o is Tuple<string, string> viewAndTitle && !string.IsNullOrWhiteSpace(viewAndTitle.Item1))
 				{
-					Control v = ShellService.FindExportedView(p.Item1);
-					string i = string.Empty;
+					Control view = ShellService.FindExportedView(viewAndTitle.Item1);
+					string version = string.Empty;
 
 					// The title changes only when a title is supplied. The version part is empty
 					// when the assembly has no informational version attribute.
-					if (!string.IsNullOrWhiteSpace(p.Item2))
+					if (!string.IsNullOrWhiteSpace(viewAndTitle.Item2))
 					{
-						if (GetType().Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyInformationalVersionAttribute), false) is System.Reflection.AssemblyInformationalVersionAttribute[] av && av.Length > 0)
+						if (GetType().Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyInformationalVersionAttribute), false) is System.Reflection.AssemblyInformationalVersionAttribute[] attributes && attributes.Length > 0)
 						{
-							i = av[0].InformationalVersion;
+							version = attributes[0].InformationalVersion;
 						}
 
-						Title = string.Format(System.Globalization.CultureInfo.CurrentCulture, "ZALSALOR {0} {1}", p.Item2, i);
+						Title = string.Format(System.Globalization.CultureInfo.CurrentCulture, "ZALSALOR {0} {1}", viewAndTitle.Item2, version);
 					}
 
-					ShellContent.Content = v;
+					ShellContent.Content = view;
 					Visibility = Visibility.Visible;
 					_ = Activate();
 				}
