@@ -5,7 +5,7 @@ using System.Globalization;
 namespace Evveto.SharedComponents.Applications.ServiceController
 {
     /// <summary>
-    /// Trace/debug utilties
+    /// Trace/debug utilities
     /// </summary>
     public static class Trace
     {

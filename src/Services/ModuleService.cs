@@ -18,7 +18,7 @@ using Evveto.SharedComponents.Applications.ServiceController.Common.Services;
 namespace Evveto.SharedComponents.Applications.ServiceController.Services
 {
     /// <summary>
-    /// Manages external ServiceController.
+    /// Manages external modules.
     /// </summary>
     [Export(typeof(IModuleService))]
     [ExportService(typeof(IServiceBase))]
@@ -47,7 +47,7 @@ namespace Evveto.SharedComponents.Applications.ServiceController.Services
         #region Methods
 
         /// <summary>
-        /// Static continer providing access to all local modules.
+        /// Static container providing access to all local modules.
         /// </summary>
         public static AggregateCatalog Catalog
         {
@@ -101,7 +101,7 @@ namespace Evveto.SharedComponents.Applications.ServiceController.Services
         }
 
         /// <summary>
-        /// Resolve ServiceController folder.
+        /// Resolve Modules folder.
         /// </summary>
         /// <returns>Path to Modules folder.</returns>
         private static string ResolveModulesFolder()

@@ -349,7 +349,7 @@ namespace Evveto.SharedComponents.Applications.ServiceController.Services
             private bool _isLicensed;
 
             /// <summary>
-            /// True if client may close session setting to False will
+            /// True if client may close session; setting it to true will
             /// break dispatch loop.
             /// </summary>
             private bool _isSessionEnded;
